@@ -123,7 +123,7 @@ namespace PLINKInputReport
                     if (s.Length > 0)
                         list.Add(s);
                 }
-
+                rk.Close();
             }
             return list;
         }
@@ -192,6 +192,7 @@ namespace PLINKInputReport
                         s = newItem + "|" + s;
                     }
                     rk.SetValue("Values", s);
+                    rk.Close();
                 }
             }
         }
